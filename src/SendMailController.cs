@@ -13,6 +13,10 @@ namespace Welveto.Api
     public class SendMailController : ControllerBase
     {
         private readonly SendMailService _sendMailService;
+        public SendMailController(SendMailService sendMailService)
+        {
+            _sendMailService = sendMailService;
+        }
         [Route("send")]
         [HttpPost]
         public object SendMailApi( dynamic obj )

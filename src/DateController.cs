@@ -10,7 +10,7 @@ namespace Welveto.Api
 {
     [Route("api/[controller]")]
     [ApiController]
-    public class DateController : ControllerBase
+    public class DateController : ControllerBase, IDisposable
     {
        
         private WelvetoContext _context = new WelvetoContext();
@@ -168,6 +168,11 @@ namespace Welveto.Api
             {
                 return ex.Message;
             }
+        }
+
+        public void Dispose()
+        {
+            _context.Dispose();
         }
     }
 }

@@ -26,7 +26,6 @@ namespace Welveto.Api
 
                 var welveto = from i in _context.Dates
                             orderby i.CardinalNumber descending
-                            orderby i.CardinalNumber descending
                             select new
                             {
                                 i.Id,

@@ -33,8 +33,7 @@ namespace Welveto.Api
                                 i.CreatedAt,
                                 i.UpdatedAt
                             };
-                var Data = welveto.Skip(Page * Size).Take(Size);
-                return Data;
+                return welveto.Skip(Page * Size).Take(Size);
             }
             catch (Exception ex)
             {
@@ -50,9 +49,7 @@ namespace Welveto.Api
             {
                 dates.CreatedAt = DateTime.Now;
                 dates.UpdatedAt = DateTime.Now;
-                var Query_Result = _context.Dates.Where(m => m.Date == dates.Date);
-                var count = Query_Result.Count();
-                if (count > 0) { return false; };
+                if (_context.Dates.Where(m => m.Date == dates.Date).Count() > 0) { return false; }
                 _context.Dates.Add(dates);
                 _context.SaveChanges();
                 return true;
@@ -111,7 +108,7 @@ namespace Welveto.Api
         {
             try
             {
-                var Dates = _context.Dates.Where(m => m.Id == id).OrderBy(m => m.CardinalNumber).Select(i => new
+                return _context.Dates.Where(m => m.Id == id).OrderBy(m => m.CardinalNumber).Select(i => new
                 {
                     i.Id,
                     i.Date,
@@ -126,7 +123,6 @@ namespace Welveto.Api
                         n.InputNumber
                     })
                 });
-                return Dates;
             }
             catch (Exception ex)
             {
@@ -140,7 +136,7 @@ namespace Welveto.Api
             try
             {
                 List<string> Lists = obj.Lists.ToObject<List<string>>();
-                var welveto = from i in _context.Dates
+                return from i in _context.Dates
                             where Lists.Any(l => l == i.Date)
                             orderby i.CardinalNumber descending
                             select new
@@ -161,7 +157,6 @@ namespace Welveto.Api
                                     n.InputNumber
                                 })
                             };
-                return welveto;
             }
             catch (Exception ex)
             {

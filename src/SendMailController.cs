@@ -27,9 +27,7 @@ namespace Welveto.Api
             content.Subject = "kiem thue email";
             content.Body = "<h1>ok</h1>";
 
-            var sendmail = _sendMailService.SendMail(content);
-
-            return sendmail;
+            return _sendMailService.SendMail(content);
            
         }
     }

@@ -84,11 +84,11 @@ namespace Welveto.Api
                     {
 
                         _NumberOfTimes.Name = item.Name;
-                        _NumberOfTimes.DateId = (int)item.DateId;
+                        _NumberOfTimes.DateId = item.DateId;
                         _NumberOfTimes.CreatedAt = DateTime.Now;
                         _NumberOfTimes.UpdatedAt = DateTime.Now;
                         _NumberOfTimes.InputNumber = item.InputNumber;
-                        _NumberOfTimes.CardinalNumber = (int)item.CardinalNumber;
+                        _NumberOfTimes.CardinalNumber = item.CardinalNumber;
                         await _context.NumberOfTimes.AddAsync(_NumberOfTimes);
                     }
 
